@@ -1,0 +1,32 @@
+using UnityEngine;
+
+using Dratetix;
+
+
+public class BoxBottomTrigger : MonoBehaviour
+{
+	protected SuperBox box;
+    private bool triggered = false;
+
+    protected static string kittyTag = "Kitty";
+
+
+    public void reset(SuperBox parent)
+    {
+        triggered = false;
+        box = parent;
+    }
+
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (!triggered && other.tag == kittyTag)
+        {
+            triggered = true;
+
+            NeoKitty kit = other.gameObject.GetComponent<NeoKitty>();
+			MainLogic.Events.trigger(EventName.BoxCrashKittyBegin, kit, box);
+        }
+    }
+
+}

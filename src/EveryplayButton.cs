@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EveryplayButton : GUIButton {
+	protected override void _clickHandler() {
+		Everyplay.Show();		
+	}
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+public delegate void DataEventHandlerFunction(CEvent e);
+public delegate void EventHandlerFunction();

@@ -1,0 +1,16 @@
+  
+/*
+ * Purchase outcome codes, as Play Billing reports them: purchased 0, canceled 1, refunded 2.
+ */
+using UnityEngine;
+using GooglePlayGames.Examples;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+
+
+public enum GooglePurchaseState
+{
+  PURCHASED=0,
+  CANCELED=1,
+  REFUNDED=2
+}

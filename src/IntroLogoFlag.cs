@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class IntroLogoFlag : Dratetix.PersistentSingleton<IntroLogoFlag> {
+	public bool shown;
+}

@@ -1,0 +1,57 @@
+public enum GPLogLevel {
+    VERBOSE,
+    INFO,
+    WARNING,
+    ERROR
+}
+
+public enum GPCollectionType {
+    GLOBAL = 0,
+    FRIENDS = 1
+}
+
+public enum GPBoardTimeSpan {
+    TODAY = 0,
+    WEEK = 1,
+    ALL_TIME = 2
+}
+
+public enum GPGameRequestType {
+    TYPE_GIFT = 1,
+    TYPE_WISH = 2
+}
+
+public enum GPConnectionState {
+    STATE_UNCONFIGURED = 0,
+    STATE_DISCONNECTED = 1,
+    STATE_CONNECTING = 2,
+    STATE_CONNECTED = 3
+}
+
+public enum GPAchievementType {
+    TYPE_STANDARD = 0,
+    TYPE_INCREMENTAL = 1
+}
+
+public enum GPAchievementState {
+    STATE_UNLOCKED = 0,
+    STATE_REVEALED = 1,
+    STATE_HIDDEN = 2
+}
+
+public enum GP_AppStateStatusCodes {
+    STATUS_OK = 0,
+    STATUS_INTERNAL_ERROR = 1,
+    STATUS_CLIENT_RECONNECT_REQUIRED = 2,
+    STATUS_NETWORK_ERROR_STALE_DATA = 3,
+    STATUS_NETWORK_ERROR_NO_DATA = 4,
+    STATUS_NETWORK_ERROR_OPERATION_DEFERRED = 5,
+    STATUS_NETWORK_ERROR_OPERATION_FAILED = 6,
+    STATUS_DEVELOPER_ERROR = 7,
+    STATUS_INTERRUPTED = 14,
+    STATUS_TIMEOUT = 15,
+    STATUS_WRITE_OUT_OF_DATE_VERSION = 2000,
+    STATUS_WRITE_SIZE_EXCEEDED = 2001,
+    STATUS_STATE_KEY_NOT_FOUND = 2002,
+    STATUS_STATE_KEY_LIMIT_EXCEEDED = 2003
+}

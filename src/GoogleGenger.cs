@@ -1,7 +1,6 @@
 /*
  * Gender values with Female 0, Male 1 and Unknown 2, unlike GoogleMobileAds Gender.
  */
-using GooglePlayGames.Examples;
 using UnityEngine;
 
 public enum GoogleGenger

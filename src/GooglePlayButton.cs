@@ -1,5 +1,4 @@
 using UnityEngine;
-using GooglePlayGames;
 using Dratetix;
 
 public class GooglePlayButton : GUIButton {

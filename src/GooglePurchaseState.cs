@@ -3,9 +3,6 @@
  * Purchase outcome codes, as Play Billing reports them: purchased 0, canceled 1, refunded 2.
  */
 using UnityEngine;
-using GooglePlayGames.Examples;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 
 
 public enum GooglePurchaseState

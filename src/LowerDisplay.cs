@@ -1,4 +1,5 @@
 using UnityEngine;
+using Dratetix;
 
 public class LowerDisplay : MonoBehaviour
 {

@@ -427,7 +427,7 @@ public class MainLogic : MonoBehaviour
 	/// <param name='arguments'>
 	/// Arguments.
 	/// </param>
-	public void execute(Command command, object arguments)
+	public void execute(Command command, object arguments = null)
 	{
 		cmdMngr.execute(command, arguments);
 	}

@@ -120,7 +120,7 @@ public class TitleControl : MonoBehaviour {
 	}
 
 	#region command utilities
-	public void execute(Command command, object args)
+	public void execute(Command command, object args = null)
 	{
 		cmdMngr.execute(command, args);
 	}

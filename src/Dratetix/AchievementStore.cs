@@ -207,7 +207,7 @@ namespace Dratetix {
 			// Ids come from achievementNum in parse order, so each id equals the achievement's
 			// index in achievements. writeLocal(int), loadAchievements and activate all rely on
 			// that.
-			newAch = new Achievement(achievementNum, service_id, name, type);
+			newAch = new Achievement(achievementNum, name, service_id, type);
 			achievementNum++;
 			achievements.Add(newAch);
 			
@@ -349,7 +349,7 @@ namespace Dratetix {
 		/**
 		 * This function updates a property of type int.
 		 **/
-		public void update(PropertyName name, int intValue, bool isIncrement)
+		public void update(PropertyName name, int intValue, bool isIncrement = false)
 		{
 			// For a newly unlocked achievement, check marks its prerequisite properties dirty.
 			// writeDirtyLocal is then called on every property.

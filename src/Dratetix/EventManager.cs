@@ -84,7 +84,7 @@ namespace Dratetix {
 		 * These events are static and will be triggered by system.
 		 * @param name The name of event.
 		 **/
-		public void trigger(EventName name, object sender, object args)
+		public void trigger(EventName name, object sender, object args = null)
 		{
 			if (handlers.ContainsKey(name))
 			{

@@ -1,7 +1,15 @@
+/*
+ * Generic interpolation between two values of T, driven by a float factor t.
+ */
 using UnityEngine;
 
 namespace Dratetix
 {
+	public interface IAnimator<T>
+	{
+		T      interpolate( T fromValue, T toValue, float t );
+	}
+
 	/// <summary>
 	/// Linear implementation of parameter animator for Float type.
 	/// </summary>

@@ -1,0 +1,32 @@
+// Test helper: starts the host from a clean slate (no saved settings, a fixed random seed, the
+// Play service signed out), as a new start of the program on a new phone would be.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Run
+{
+	public static void Start(int level, int seed = 1)
+	{
+		Player.Reset();
+		Player.output = null;
+		PlayerPrefs.DeleteAll();
+		Random.InitState(seed);
+		GooglePlayConnection.state = GPConnectionState.STATE_DISCONNECTED;
+		Everyplay.StopRecording();
+		Host.Start(level);
+	}
+
+	public static void Do(params string[] commands)
+	{
+		foreach (string command in commands) Host.Command(command);
+	}
+
+	public static bool Shows(string line) { return Host.Screen().Contains(line); }
+
+	public static bool Printed(string text) { return Player.log.Any(l => l.Contains(text)); }
+
+	public static void NoErrors() { Assert.Empty(Player.errors); }
+}

@@ -133,6 +133,9 @@ public static class Host
 		List<string> lines = seen.OrderByDescending(s => s.Key).Select(s => s.Value).ToList();
 		foreach (KeyValuePair<string, Rect> button in Player.guiButtons)
 			lines.Add("gui button \"" + button.Key + "\" at " + (int)button.Value.center.x + " " + (int)(UnityEngine.Screen.height - button.Value.center.y));
+		string music = string.Join(", ", Player.Objects().Select(o => o.GetComponent<AudioSource>())
+			.Where(a => a != null && a.isPlaying && a.clip.length >= 10f).Select(a => a.clip.name));
+		lines.Add("sound " + (AudioListener.volume > 0f ? "on" : "off") + (music == "" ? "" : ", playing " + music));
 		MainLogic main = (MainLogic)UnityEngine.Object.FindObjectOfType(typeof(MainLogic));
 		if (main != null && main.Kitty != null)
 			lines.Add("game " + main.state + ", score " + main.sessionStat.score + ", kitty " + main.Kitty.state);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player loop, the part the host drives: the scene's objects, level
 // loading through the builders the host registers, one frame at a time in Unity's callback order
-// (mouse events, Start, FixedUpdate with physics, Update, coroutines, OnGUI, end of frame,
-// destruction, level load), Instantiate's deep copy, and the printing of what happens.
+// (a level asked for loads first, then mouse events, Start, FixedUpdate with physics, Update,
+// coroutines, OnGUI, end of frame, destruction), Instantiate's deep copy, and what is printed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -123,6 +123,12 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			if (pendingLevel >= 0)
+			{
+				int n = pendingLevel;
+				pendingLevel = -1;
+				Load(n);
+			}
 			Time.Advance(frameTime);
 			Input.NextFrame(touchPosition, touchHeld);
 			MouseEvents();
@@ -150,12 +156,6 @@ namespace UnityEngine
 			Each("OnGUI");
 			Resume(true);
 			DestroyDoomed();
-			if (pendingLevel >= 0)
-			{
-				int n = pendingLevel;
-				pendingLevel = -1;
-				Load(n);
-			}
 		}
 
 		static void Each(string message)

@@ -78,7 +78,7 @@ namespace UnityEngine
 	{
 		public static int loadedLevel { get { return Player.loadedLevel; } }
 
-		// The level loads at the end of this frame.
+		// The level loads between this frame and the next.
 		public static void LoadLevel(int index) { Player.pendingLevel = index; }
 		public static void OpenURL(string url) { Player.Print("[OpenURL] " + url); }
 	}

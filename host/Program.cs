@@ -126,6 +126,9 @@ public static class Host
 			GUITexture image = go.GetComponent<GUITexture>();
 			if (image != null && image.enabled && image.color.a > 0f)
 				seen.Add(new KeyValuePair<float, string>(z, "image " + go.name + ": " + (image.texture == null ? "blank" : image.texture.name)));
+			ParticleEmitter particles = go.GetComponent<ParticleEmitter>();
+			if (particles != null && particles.emit)
+				seen.Add(new KeyValuePair<float, string>(float.MaxValue, "particles " + go.name));
 			SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
 			if (sprite != null && sprite.enabled && sprite.color.a > 0f)
 				seen.Add(new KeyValuePair<float, string>(float.MaxValue, "sprite " + go.name));

@@ -129,9 +129,10 @@ public static class Scenes
 	{
 		Rect rect = new Rect(562f, y, 100f, 40f);
 		T slider = Image(name, panel, rect, 6f, "slider").gameObject.AddComponent<T>();
-		slider.slot = Image(name + "Slot", slider.transform, rect, 5.5f, "slider slot");
-		slider.onSlider = Image(name + "On", slider.transform, rect, 5.6f, label + " on");
-		slider.offSlider = Image(name + "Off", slider.transform, rect, 5.6f, label + " off");
+		// below the slider (z relative to it), so a press reaches the slider itself
+		slider.slot = Image(name + "Slot", slider.transform, rect, -0.5f, "slider slot");
+		slider.onSlider = Image(name + "On", slider.transform, rect, -0.4f, label + " on");
+		slider.offSlider = Image(name + "Off", slider.transform, rect, -0.4f, label + " off");
 		Label(name + "Label", panel, 400f, y + 20f, 6f, label, 24);
 		return slider;
 	}
@@ -232,6 +233,7 @@ public static class Scenes
 		GameConfig config = new GameConfig();
 		config.startingPoint = Vector3.zero;
 		config.cakeInitVelocity = new Vector3(0f, 10f, 0f);
+		config.fruitStartAltitude = 5f;
 		config.kittyTextures = Textures("kitty skin ", new string[] { "Choco", "Vanilla", "MrWhite", "Hola", "Puddin", "Lucky", "Sushi", "Pan", "Batcat", "Ginger", "Milton" });
 		config.cakeTextures = Textures("cake ", Numbers(config.cakeTypesNum));
 		config.fruitTextures = Textures("fruit ", Numbers(config.fruitTypesNum));
@@ -260,6 +262,7 @@ public static class Scenes
 		kitty.backCenterRegular = kitty.backCenterSliding = new Vector3(0f, 0.5f, -0.4f);
 		kitty.frontRadiusRegular = kitty.backRadiusRegular = 0.5f;
 		kitty.frontRadiusSliding = kitty.backRadiusSliding = 0.25f;
+		kitty.transitSpeed = 20f;
 		kitty.frontCollider.center = kitty.frontCenterRegular;
 		kitty.backCollider.center = kitty.backCenterRegular;
 		kitty.rainbowTrail = Obj("RainbowTrail", go.transform).AddComponent<TrailRenderer>();
@@ -322,17 +325,17 @@ public static class Scenes
 		return Player.MakePrefab(go);
 	}
 
-	// A box open at its local -z side, where the kitty comes from: the solid front wall turns
-	// into a trigger once the kitty slides, the back trigger inside tells it slid in, and two
-	// side rails keep it standing on the cakes.
+	// A box whose local -z side faces the kitty: a slide box's solid front wall turns into a
+	// trigger once the kitty slides, the back trigger inside tells it slid in, and the back flaps
+	// stop it; a jump box is walled front and back, open on top. Side rails keep it on the cakes.
 	static GameObject BoxPrefab()
 	{
 		GameObject go = Obj("Box");
 		Rigidbody body = go.AddComponent<Rigidbody>();
 		body.mass = 10f;
-		body.drag = 1f;
+		body.drag = 3f;
 		SuperBox box = go.AddComponent<SuperBox>();
-		box.jumpForce = 6f;
+		box.jumpForce = 10f;
 		box.hopSfx = Sound(go, "box hop", 0.3f);
 		box.boxMaterial = new Material { name = "box" };
 		box.flapGroups = new GameObject[0];
@@ -351,7 +354,7 @@ public static class Scenes
 		box.edgeColliderObj.tag = "EdgeCollider";
 		box.topFlaps = Obj("TopFlaps", go.transform);
 		box.frontFlaps = Obj("FrontFlaps", go.transform);
-		box.backFlaps = Obj("BackFlaps", go.transform);
+		box.backFlaps = Part("BackFlaps", go, "Box", new Vector3(0f, 0.9f, 1.35f), new Vector3(2.8f, 1.8f, 0.1f), false);
 		box.wingsGroup = Obj("Wings", go.transform);
 		box.wingAnims = new Animator[] {
 			Obj("LeftWing", box.wingsGroup.transform).AddComponent<Animator>(),

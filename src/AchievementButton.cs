@@ -4,6 +4,10 @@ public class AchievementButton : GUIButton {
 	public bool forTitle = true;
 	
 	protected override void _clickHandler() {
-		TitleControl.getInstance().execute(Dratetix.Command.ShowAchievement);
+		if (forTitle) {
+			TitleControl.getInstance().execute(Dratetix.Command.ShowAchievement);
+		} else {
+			MainLogic.getInstance().execute(Dratetix.Command.ShowAchievement);
+		}
 	}
 }

@@ -25,7 +25,6 @@ namespace Dratetix {
 		private Stack<int> parentIds;
 		
 		private bool initialized;
-		private bool eventRegistered;
 		
 		public AchievementStore(){}
 		
@@ -275,12 +274,9 @@ namespace Dratetix {
 		
 		public void registerEvents()
 		{
-			// The guard makes sure activate is added only once.
-			if (!eventRegistered)
-			{
-				MainLogic.Events.register(EventName.AchievementUnlocked, activate);
-				eventRegistered = true;
-			}
+			// Each game scene has its own event manager, which keeps activate once however often
+			// it is registered.
+			MainLogic.Events.register(EventName.AchievementUnlocked, activate);
 		}
 
 		/**

@@ -93,6 +93,8 @@ namespace UnityEngine
 			errors.Clear();
 			log.Clear();
 			pendingLevel = -1;
+			fixedClock = 0f;
+			guiButtons.Clear();
 			mouseTarget = null;
 			Touch(Vector3.zero, false);
 			Input.NextFrame(Vector3.zero, false);

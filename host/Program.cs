@@ -81,8 +81,8 @@ public static class Host
 		for (float t = 0f; t < seconds - 1e-4f; t += Player.frameTime) Player.Frame();
 	}
 
-	// A press and a release on the named thing: a GUI element, a collider seen by the main
-	// camera, or a GUI.Button of the last frame.
+	// A press and a release on the named thing (a GUI element, a collider seen by the main
+	// camera, or a GUI.Button of the last frame), then a frame to draw what it did.
 	public static void Tap(string name)
 	{
 		Vector3? at = Where(name);
@@ -94,6 +94,7 @@ public static class Host
 		Player.Touch(at.Value, true);
 		Player.Frame();
 		Player.Touch(at.Value, false);
+		Player.Frame();
 		Player.Frame();
 	}
 

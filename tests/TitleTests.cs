@@ -182,7 +182,7 @@ public class TitleTests
 		SA_Singleton<GooglePlayConnection>.instance.disconnect();
 		Run.Do("wait 0.1", "tap GooglePlayButton");
 		Assert.True(Run.Shows("image GooglePlayButton: play games waiting"));
-		Run.Do("wait 0.1");
+		Run.Do("wait 0.6");
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
 		Assert.True(Run.Shows("image GooglePlayButton: play games connect"));
 		Assert.Equal(1, PlayerPrefs.GetInt("autoConnectPlayService"));

@@ -18,7 +18,7 @@ public class EventDispatcher : MonoBehaviour
 {
 	// Listeners by event name, in the order they were added (EventHandlerFunction or DataEventHandlerFunction).
 	private Dictionary<string, List<System.Delegate>> listeners = new Dictionary<string, List<System.Delegate>>();
-	// Answers for a later frame, with the frame they were asked in.
+	// Answers for a later frame, with the last frame before they come.
 	private List<KeyValuePair<int, System.Action>> answers = new List<KeyValuePair<int, System.Action>>();
 
 	public void addEventListener(string name, EventHandlerFunction listener)
@@ -75,9 +75,10 @@ public class EventDispatcher : MonoBehaviour
 		doNextFrame(() => dispatch(name, data));
 	}
 
-	protected void doNextFrame(System.Action answer)
+	// frames: how many frames the answer takes (one, unless a longer wait is meant).
+	protected void doNextFrame(System.Action answer, int frames = 1)
 	{
-		answers.Add(new KeyValuePair<int, System.Action>(Time.frameCount, answer));
+		answers.Add(new KeyValuePair<int, System.Action>(Time.frameCount + frames - 1, answer));
 	}
 
 	protected void Update()

@@ -27,6 +27,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {
 	public static GPConnectionState state = GPConnectionState.STATE_DISCONNECTED;
 
+	// Signing in takes half a second.
 	public void connect()
 	{
 		Debug.Log("[Play service] signing in");
@@ -36,7 +37,7 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 			Debug.Log("[Play service] signed in");
 			dispatch("player_connected");
 			dispatch("connection_result_received", new GooglePlayConnectionResult { isSuccess = true });
-		});
+		}, 30);
 	}
 
 	public void disconnect()

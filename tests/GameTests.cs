@@ -44,10 +44,12 @@ public class GameTests
 		bool jump = course.Box.Description.type == BoxDesc.BoxType.Jump;
 		float target = Along(course, course.Box.transform.position) + (jump ? 0f : 2f);
 		Run.Do("down 500 300");
-		while (kitty.state == NeoKitty.State.Running && Along(course, kitty.transform.position) + Reach(kitty, jump) < target)
+		while (kitty.state == NeoKitty.State.Running && !Game.GamePausedForTutorial
+			&& Along(course, kitty.transform.position) + Reach(kitty, jump) < target)
 			Run.Do("wait 0.016");
 		Run.Do(jump ? "move 500 400" : "wait 0", "up");
-		for (int i = 0; i < 600 && course == Game.NextCourse && !Game.GameOver; i++) Run.Do("wait 0.05");
+		for (int i = 0; i < 600 && course == Game.NextCourse && !Game.GameOver; i++)
+			Run.Do(Game.GamePausedForTutorial ? "tap ScoreBG" : "wait 0.05");
 	}
 
 	[Fact]
@@ -207,7 +209,10 @@ public class GameTests
 		Assert.Equal(GameState.Running, Game.state);
 		Assert.False(TutorialFlags.getField(TutorialFlags.TUT_SHOW_SLIDE));
 		Assert.True(TutorialFlags.getField(TutorialFlags.TUT_SHOW_JUMP));
-		Run.NoErrors();
+		for (int i = 0; i < 12 && !Game.GameOver && TutorialFlags.getField(TutorialFlags.TUT_SHOW_JUMP); i++) PlayCourse();
+		Assert.True(Run.Printed("+ image TutorialImage: tutorial jump: swipe up"));
+		Assert.True(Run.Printed("+ image GoalImage: goal of the game: go as far as you can"));
+		Assert.False(TutorialFlags.getField(TutorialFlags.TUT_SHOW_JUMP));
 	}
 
 	[Fact]
@@ -220,6 +225,8 @@ public class GameTests
 		Assert.False(Game.InIntro);
 		Assert.True(Game.InMidPhase);
 		Assert.False(TutorialFlags.getField(TutorialFlags.TUT_SHOW_INTRO));
+		Assert.True(Run.Printed("+ text IntroLevelUpText: \"Level up: jump box\""));
+		Assert.Equal("Intro complete!", Run.Find<IntroLevelUpPrompt>("IntroLevelUpPrompt").promptText.guiText.text);
 	}
 
 	[Fact]
@@ -249,8 +256,10 @@ public class GameTests
 		Play(() => { Run.Returning(); PlayerPrefs.SetInt("failCount", 4); });
 		Run.Do("wait 5", "down 500 300", "wait 0.3", "up", "wait 6");
 		Assert.True(Game.ShouldShowAds);
+		int loads = Player.log.FindAll(l => l.StartsWith("[Ads] loading interstitial")).Count;
 		Run.Do("tap RestartButton", "wait 0.1");
 		Assert.True(Run.Printed("[Ads] interstitial shown"));
+		Assert.Equal(loads + 1, Player.log.FindAll(l => l.StartsWith("[Ads] loading interstitial")).Count);
 		Assert.False(Game.ShouldShowAds);
 		Assert.Equal(GameState.GameOver, Game.state);
 		Run.Do("tap RestartButton", "wait 0.5");
@@ -275,6 +284,43 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AdsRemovedShowNoAdAfterTheFifthGameOver()
+	{
+		Play(() => { Run.Returning(); PlayerPrefs.SetInt("failCount", 4); PlayerPrefs.SetInt("hasAds", 0); });
+		Run.Do("wait 5", "down 500 300", "wait 0.3", "up", "wait 6");
+		Assert.False(Game.ShouldShowAds);
+		Run.Do("tap RestartButton", "wait 0.5");
+		Assert.False(Run.Printed("[Ads] interstitial shown"));
+		Assert.Equal(GameState.Running, Game.state);
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void WithRecordingTurnedOffNothingIsRecordedAndTheRecordButtonsHide()
+	{
+		Play(() => { Run.Returning(); PlayerPrefs.SetInt("turnOnRecording", 0); });
+		Run.Do("wait 5", "tap PauseButton");
+		Assert.False(Everyplay.IsRecording());
+		Assert.False(Run.Shows("image PlayVideoButton: play video button"));
+		Run.Do("tap ShareButton");
+		Assert.Equal(1, PlayerPrefs.GetInt("turnOnRecording"));
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void AnIdleKittyFallsWhenItsCakesAgeAndTheCourseGoesBackToItsCache()
+	{
+		Play(Run.Returning);
+		Course first = Game.NextCourse;
+		Run.Do("wait 40");
+		Assert.Equal(GameState.GameOver, Game.state);
+		Assert.True(Game.Kitty.transform.position.y < Game.config.gameOverAltitude);
+		Assert.NotSame(first, Game.NextCourse);
+		Assert.Equal(Game.config.minCourseCount, Player.Objects().Select(o => o.GetComponent<Course>()).Count(c => c != null && c.IsActive));
+		Run.NoErrors();
+	}
+
+	[Fact]
 	public void ScoreStepsCrossFadeTheBackgroundsAndClouds()
 	{
 		Play(Run.Returning);
@@ -289,6 +335,13 @@ public class GameTests
 		Assert.Equal(0f, backgrounds[0].renderer.material.color.a);
 		Assert.Equal(Color.white, cloud.decorates[1].color);
 		Assert.Equal(0f, cloud.decorates[0].color.a);
+		float before = cloud.transform.position.x;
+		for (int i = 0; i < 40 && cloud.transform.position.x >= before; i++)
+		{
+			before = cloud.transform.position.x;
+			Run.Do("wait 1");
+		}
+		Assert.InRange(cloud.transform.position.x, cloud.oldPos.x, before);
 	}
 
 	[Fact]

@@ -238,4 +238,15 @@ public class TitleTests
 		Assert.Equal(-50.5f, Turn(right, Kitty("KittyRight").eulerAngles.y), 1);
 		Run.NoErrors();
 	}
+
+	[Fact]
+	public void AnAchievementDoneOnThePlayServiceUnlocksItsKittyAtLaunch()
+	{
+		Run.Start(0, () => SA_Singleton<GooglePlayManager>.instance.reportAchievementById("achievement_first_box"));
+		Run.Do("wait 2.5");
+		Assert.Equal(1, PlayerPrefs.GetInt("MrWhite_enabled"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Achievements"));
+		Assert.True(Run.Printed("+ image New Game Object: unlocked MrWhite"));
+		Run.NoErrors();
+	}
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Host
 {
-	const string HELP = "commands: wait SECONDS | tap NAME | down X Y | move X Y | up | show | level N | quit";
+	const string HELP = "commands: wait SECONDS | tap NAME | down X Y | move X Y | up | show | quit";
 
 	public static void Main(string[] args)
 	{
@@ -52,10 +52,6 @@ public static class Host
 				break;
 			case "up":
 				Player.Touch(Input.mousePosition, false);
-				Player.Frame();
-				break;
-			case "level":
-				Application.LoadLevel(int.Parse(words[1]));
 				Player.Frame();
 				break;
 			case "show":

@@ -146,7 +146,7 @@ namespace UnityEngine
 		{
 			float d = radians * Mathf.Rad2Deg % 360f;
 			if (d < 0f) d += 360f;
-			return d > 359.9995f ? 0f : d;
+			return d > 359.9995f || d == 0f ? 0f : d;
 		}
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }

@@ -309,10 +309,12 @@ public class SuperBox : MonoBehaviour, ICachable {
 	}
 
 	private void onFallOnKitty(object sender, object args) {
+		if (args != this) { return; }
 		jump();
 	}
 
 	private void onSlideIntoBox(object sender, object args) {
+		if (args != this) { return; }
 		NeoKitty cat = (NeoKitty)sender;
 		rigidbody.velocity = Vector3.zero;
 		Vector3 catVel = cat.rigidbody.velocity * speedRatio;
@@ -324,6 +326,7 @@ public class SuperBox : MonoBehaviour, ICachable {
 	}
 
 	private void onFallIntoBox(object sender, object args) {
+		if (args != this) { return; }
 		canJump = false;
 	}
 	#endregion

@@ -38,7 +38,7 @@ public class GameTests
 	// or swipe up to jump into a jump box, judging where the kitty would stop or land.
 	static void PlayCourse()
 	{
-		for (int i = 0; i < 600 && !Game.CanControlKitty; i++) Run.Do("wait 0.05");
+		for (int i = 0; i < 600 && !(Game.CanControlKitty && Game.Kitty.IsIdle); i++) Run.Do("wait 0.05");
 		Course course = Game.NextCourse;
 		NeoKitty kitty = Game.Kitty;
 		bool jump = course.Box.Description.type == BoxDesc.BoxType.Jump;
@@ -106,6 +106,18 @@ public class GameTests
 		Assert.True(Game.sessionStat.score >= 30f);
 		Run.Do("wait 1");
 		Assert.True(Run.Shows("text ScoreText: \"" + Game.sessionStat.score + "\""));
+		Run.NoErrors();
+	}
+
+	[Fact]
+	public void OnlyTheBoxTheKittySlidesIntoGoesWithIt()
+	{
+		Play(Run.Returning, 7);
+		Assert.Equal(BoxDesc.BoxType.Slide, Game.NextCourse.Box.Description.type);
+		PlayCourse();
+		SuperBox[] others = Player.Objects().Select(o => o.GetComponent<SuperBox>()).Where(b => b != null && b.IsActive).ToArray();
+		Assert.NotEmpty(others);
+		Assert.DoesNotContain(others, b => b.state == SuperBox.State.Sliding);
 		Run.NoErrors();
 	}
 
@@ -202,7 +214,7 @@ public class GameTests
 		Assert.True(Run.Shows("sprite Paw"));
 		Run.Do("down 500 300", "wait 1.5");
 		Assert.True(Run.Shows("image TutorialImage: tutorial slide: hold, then release"));
-		Run.Do("up", "wait 4");
+		Run.Do("up", "wait 5");
 		Assert.True(Run.Shows("image GoalImage: goal of a round: get into the box"));
 		Assert.Equal(GameState.PausedForTutorial, Game.state);
 		Run.Do("tap ScoreBG");

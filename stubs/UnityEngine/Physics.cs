@@ -210,7 +210,8 @@ namespace UnityEngine
 		}
 
 		// Pushes the movable bodies apart along the shallowest axis they can move on, their
-		// masses sharing the push, and stops their motion into each other on that axis.
+		// masses sharing the push. On that axis a body pushed off a fixed one stops moving into
+		// it, and two bodies that run into each other go on together, sharing their momentum.
 		static bool Separate(int i, int j, Vector3[] min, Vector3[] max, Rigidbody[] body)
 		{
 			Vector3 depth = Vector3.zero;
@@ -219,27 +220,39 @@ namespace UnityEngine
 			Array.Sort(axes, (a, b) => depth[a].CompareTo(depth[b]));
 			foreach (int k in axes)
 			{
-				bool moveA = body[i] != null && body[i].Dynamic && !body[i].Frozen(k);
-				bool moveB = body[j] != null && body[j].Dynamic && !body[j].Frozen(k);
-				if (!moveA && !moveB) continue;
+				Rigidbody a = body[i] != null && body[i].Dynamic && !body[i].Frozen(k) ? body[i] : null;
+				Rigidbody b = body[j] != null && body[j].Dynamic && !body[j].Frozen(k) ? body[j] : null;
+				if (a == null && b == null) continue;
 				if (depth[k] <= 0f) return false;
 				float side = min[i][k] + max[i][k] < min[j][k] + max[j][k] ? -1f : 1f;
-				float shareA = moveA && moveB ? body[j].mass / (body[i].mass + body[j].mass) : moveA ? 1f : 0f;
-				Push(moveA ? body[i] : null, k, side * depth[k] * shareA, side);
-				Push(moveB ? body[j] : null, k, -side * depth[k] * (1f - shareA), -side);
+				float shareA = a != null && b != null ? b.mass / (a.mass + b.mass) : a != null ? 1f : 0f;
+				Move(a, k, side * depth[k] * shareA);
+				Move(b, k, -side * depth[k] * (1f - shareA));
+				float va = a != null ? a.velocity[k] : 0f, vb = b != null ? b.velocity[k] : 0f;
+				if ((va - vb) * side < 0f)
+				{
+					float shared = a != null && b != null ? (a.mass * va + b.mass * vb) / (a.mass + b.mass) : 0f;
+					SetVelocity(a, k, shared);
+					SetVelocity(b, k, shared);
+				}
 				return true;
 			}
 			return false;
 		}
 
-		static void Push(Rigidbody rb, int axis, float distance, float side)
+		static void Move(Rigidbody rb, int axis, float distance)
 		{
 			if (rb == null) return;
 			Vector3 p = rb.transform.position;
 			p[axis] += distance;
 			rb.transform.position = p;
+		}
+
+		static void SetVelocity(Rigidbody rb, int axis, float value)
+		{
+			if (rb == null) return;
 			Vector3 v = rb.velocity;
-			if (v[axis] * side < 0f) v[axis] = 0f;
+			v[axis] = value;
 			rb.velocity = v;
 		}
 

@@ -30,7 +30,7 @@ public static class Host
 	public static bool Command(string line)
 	{
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (words.Length == 0 || words[0].StartsWith("#")) return true;
+		if (words.Length == 0) return true;
 		Player.Print("> " + string.Join(" ", words));
 		List<string> before = Screen();
 		try
@@ -72,14 +72,14 @@ public static class Host
 		return true;
 	}
 
-	public static void Wait(float seconds)
+	static void Wait(float seconds)
 	{
 		for (float t = 0f; t < seconds - 1e-4f; t += Player.frameTime) Player.Frame();
 	}
 
 	// A press and a release on the named thing (a GUI element, a collider seen by the main
 	// camera, or a GUI.Button of the last frame), then a frame to draw what it did.
-	public static void Tap(string name)
+	static void Tap(string name)
 	{
 		Vector3? at = Where(name);
 		if (at == null)

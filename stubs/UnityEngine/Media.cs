@@ -202,8 +202,6 @@ namespace UnityEngine
 		public void Play(string stateName) { state = stateName; }
 		public void SetInteger(int id, int value) { integers[id] = value; }
 		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-		public int GetInteger(int id) { int v; return integers.TryGetValue(id, out v) ? v : 0; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
 		public bool IsInTransition(int layerIndex) { return false; }
 
 		public static int StringToHash(string name)

@@ -188,8 +188,6 @@ namespace UnityEngine
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 		public Transform root { get { return parentTr == null ? this : parentTr.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
 
 		public Transform parent
 		{
@@ -240,7 +238,6 @@ namespace UnityEngine
 			Vector3 l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0f ? 0f : l.x / s.x, s.y == 0f ? 0f : l.y / s.y, s.z == 0f ? 0f : l.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
 		{
@@ -260,13 +257,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public Transform Find(string childName)
-		{
-			foreach (Transform t in children)
-				if (t.gameObject.name == childName) return t;
-			return null;
 		}
 	}
 
@@ -291,14 +281,11 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
-		internal readonly List<Player.Routine> routines = new List<Player.Routine>();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartRoutine(this, routine); }
-		public void StopAllCoroutines() { routines.Clear(); }
-		public static void print(object message) { Debug.Log(message); }
 
-		internal MethodInfo Method(string methodName)
+		MethodInfo Method(string methodName)
 		{
 			string key = GetType().FullName + ":" + methodName;
 			MethodInfo m;
@@ -313,10 +300,10 @@ namespace UnityEngine
 		}
 
 		// Calls a message method the way Unity does: printed if it throws, and the frame goes on.
-		internal bool Call(string methodName, object arg = null)
+		internal void Call(string methodName, object arg = null)
 		{
 			MethodInfo m = Method(methodName);
-			if (m == null) return false;
+			if (m == null) return;
 			try
 			{
 				object result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { arg });
@@ -326,7 +313,6 @@ namespace UnityEngine
 			{
 				Player.Report(this, methodName, e.InnerException);
 			}
-			return true;
 		}
 	}
 

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta * timeScale; } }
 		public static float unscaledDeltaTime { get { return frameDelta; } }
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static int frameCount { get; private set; }
 
 		static Time() { timeScale = 1f; }
@@ -27,14 +26,12 @@ namespace UnityEngine
 			frameCount++;
 			frameDelta = dt;
 			time += dt * timeScale;
-			unscaledTime += dt;
 		}
 
 		internal static void Reset()
 		{
 			timeScale = 1f;
 			time = 0f;
-			unscaledTime = 0f;
 			frameDelta = 0f;
 		}
 	}
@@ -69,7 +66,6 @@ namespace UnityEngine
 		public static float GetAxis(string axisName)
 		{
 			if (axisName == "Mouse X") return (position.x - previous.x) * 0.1f;
-			if (axisName == "Mouse Y") return (position.y - previous.y) * 0.1f;
 			return 0f;
 		}
 	}
@@ -101,9 +97,7 @@ namespace UnityEngine
 		}
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() {}
 	}
 
 	public class TextAsset : Object

@@ -281,13 +281,13 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartRoutine(this, routine); }
 
 		MethodInfo Method(string methodName)
 		{
-			string key = GetType().FullName + ":" + methodName;
+			(Type, string) key = (GetType(), methodName);
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m))
 			{

@@ -109,7 +109,8 @@ public static class Host
 	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
 
 	// What the screen shows, top to bottom: texts, images and sprites that can be seen, the
-	// GUI buttons of the last frame, then the game's state.
+	// GUI buttons of the last frame, the title's kitty models, the game's backgrounds and clouds,
+	// then the sound and the game's state.
 	public static List<string> Screen()
 	{
 		List<KeyValuePair<float, string>> seen = new List<KeyValuePair<float, string>>();
@@ -133,10 +134,24 @@ public static class Host
 		List<string> lines = seen.OrderByDescending(s => s.Key).Select(s => s.Value).ToList();
 		foreach (KeyValuePair<string, Rect> button in Player.guiButtons)
 			lines.Add("gui button \"" + button.Key + "\" at " + (int)button.Value.center.x + " " + (int)(UnityEngine.Screen.height - button.Value.center.y));
+		KittySwitch kitties = (KittySwitch)UnityEngine.Object.FindObjectOfType(typeof(KittySwitch));
+		if (kitties != null)
+			foreach (GameObject model in kitties.kittyModels)
+				lines.Add("model " + model.name + ": " + model.renderer.sharedMaterial.mainTexture?.name + " at " + model.transform.position
+					+ ", facing " + model.transform.rotation.eulerAngles.y.ToString("F1", CultureInfo.InvariantCulture));
+		MainLogic main = (MainLogic)UnityEngine.Object.FindObjectOfType(typeof(MainLogic));
+		if (main != null && main.bgGroup != null)
+			foreach (GameObject background in main.bgGroup.backgrounds)
+				Seen(lines, "background " + background.name, background.renderer.sharedMaterial);
+		foreach (GameObject go in Player.Objects())
+		{
+			CloudDecorate cloud = go.GetComponent<CloudDecorate>();
+			if (cloud != null && go.activeInHierarchy)
+				foreach (Material material in cloud.decorates) Seen(lines, "cloud " + go.name, material);
+		}
 		string music = string.Join(", ", Player.Objects().Select(o => o.GetComponent<AudioSource>())
 			.Where(a => a != null && a.isPlaying && a.clip.length >= 10f).Select(a => a.clip.name));
 		lines.Add("sound " + (AudioListener.volume > 0f ? "on" : "off") + (music == "" ? "" : ", playing " + music));
-		MainLogic main = (MainLogic)UnityEngine.Object.FindObjectOfType(typeof(MainLogic));
 		if (main != null && main.Kitty != null)
 			lines.Add("game " + main.state + ", score " + main.sessionStat.score + ", kitty " + main.Kitty.state);
 		SuperBox box = Application.loadedLevel == 2 ? GameObject.Find("TestControl").GetComponent<TestControl>().superBox : null;
@@ -146,6 +161,13 @@ public static class Host
 			lines.Add("bench box " + box.state + (box.gameObject.activeSelf ? "" : " (inactive)") + ", parts: " + parts);
 		}
 		return lines;
+	}
+
+	// A material that can be seen, with its alpha while it fades.
+	static void Seen(List<string> lines, string what, Material material)
+	{
+		if (material.color.a > 0f)
+			lines.Add(what + ": " + material.name + (material.color.a < 1f ? ", alpha " + material.color.a.ToString("F2", CultureInfo.InvariantCulture) : ""));
 	}
 
 	static void Show()

@@ -402,6 +402,8 @@ public static class Scenes
 		bg.backgrounds = new GameObject[3];
 		string[] names = { "day", "dusk", "night" };
 		for (int i = 0; i < 3; i++) bg.backgrounds[i] = Model("Background" + (i + 1), bg.transform, "background " + names[i]);
+		// as SceneBGUpdate.reset leaves them: the day shown, the others clear
+		bg.backgrounds[1].renderer.sharedMaterial.color = bg.backgrounds[2].renderer.sharedMaterial.color = bg.clearColor;
 		return bg;
 	}
 
@@ -490,10 +492,11 @@ public static class Scenes
 
 		LowerDisplay lower = Obj("LowerDisplay").AddComponent<LowerDisplay>();
 		Transform t = lower.transform;
-		RestartButton restart = Button<RestartButton>("RestartButton", t, new Rect(412f, 250f, 200f, 70f), 4f, "restart button");
+		// below the kitty unlock prompt's image and label, which stay active once faded
+		RestartButton restart = Button<RestartButton>("RestartButton", t, new Rect(412f, 215f, 200f, 60f), 4f, "restart button");
 		restart.isAdsTrigger = true;
 		lower.restartButton = restart.gameObject;
-		lower.resumeButton = Button<ResumeButton>("ResumeButton", t, new Rect(412f, 250f, 200f, 70f), 4f, "resume button").gameObject;
+		lower.resumeButton = Button<ResumeButton>("ResumeButton", t, new Rect(412f, 215f, 200f, 60f), 4f, "resume button").gameObject;
 		Button<TitleButton>("TitleButton", t, new Rect(200f, 250f, 150f, 70f), 4f, "title button").isAdsTrigger = true;
 		Button<LeaderboardButton>("LeaderboardButton", t, new Rect(674f, 250f, 80f, 70f), 4f, "leaderboard button").forTitle = false;
 		Button<AchievementButton>("AchievementButton", t, new Rect(764f, 250f, 80f, 70f), 4f, "achievements button").forTitle = false;

@@ -249,6 +249,8 @@ public class GameTests
 		Assert.True(Run.Printed("[Play service] achievement achievement_first_box unlocked"));
 		Assert.Equal(1, PlayerPrefs.GetInt("MrWhite_enabled"));
 		Assert.True(Run.Shows("image New Game Object: new kitty label"));
+		Run.Do("wait 2", "tap PauseButton", "tap ResumeButton");
+		Assert.Equal(GameState.Running, Game.state);
 	}
 
 	[Fact]
@@ -338,6 +340,8 @@ public class GameTests
 		Play(Run.Returning);
 		CloudDecorate cloud = Run.Find<CloudDecorate>("Cloud1");
 		Vector3 start = cloud.transform.position;
+		Assert.Equal(new[] { "background Background1: background day", "cloud Cloud1: cloud day" },
+			Host.Screen().Where(l => l.StartsWith("background") || l.StartsWith("cloud Cloud1")));
 		Run.Do("wait 1");
 		Assert.True(cloud.transform.position.x > start.x);
 		for (int i = 0; i < 8 && Game.sessionStat.score < Game.config.baseEnvUpdateStep; i++) PlayCourse();

@@ -31,11 +31,6 @@ public class EventDispatcher : MonoBehaviour
 		add(name, listener);
 	}
 
-	public void removeEventListener(string name, EventHandlerFunction listener)
-	{
-		remove(name, listener);
-	}
-
 	public void removeEventListener(string name, DataEventHandlerFunction listener)
 	{
 		remove(name, listener);

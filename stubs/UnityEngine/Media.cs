@@ -148,7 +148,6 @@ namespace UnityEngine
 		internal static readonly List<AudioSource> playing = new List<AudioSource>();
 
 		public AudioClip clip;
-		public bool loop;
 		public float time;
 		bool paused;
 
@@ -187,8 +186,7 @@ namespace UnityEngine
 				a.time += dt;
 				if (a.clip != null && a.clip.length > 0f && a.time >= a.clip.length)
 				{
-					if (a.loop) a.time -= a.clip.length;
-					else a.Stop();
+					a.Stop();
 				}
 			}
 		}
@@ -201,7 +199,6 @@ namespace UnityEngine
 
 		public void Play(string stateName) { state = stateName; }
 		public void SetInteger(int id, int value) { integers[id] = value; }
-		public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
 		public bool IsInTransition(int layerIndex) { return false; }
 
 		public static int StringToHash(string name)

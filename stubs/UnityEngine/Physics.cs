@@ -7,21 +7,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Impulse = 1, VelocityChange = 2 }
 
 	[Flags]
 	public enum RigidbodyConstraints
 	{
 		None = 0,
 		FreezePositionX = 2,
-		FreezePositionY = 4,
 		FreezePositionZ = 8,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,
 		FreezeRotationZ = 64,
-		FreezePosition = 14,
-		FreezeRotation = 112,
-		FreezeAll = 126
+		FreezeRotation = 112
 	}
 
 	public class Rigidbody : Component
@@ -38,13 +35,11 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
 			switch (mode)
 			{
-			case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
 			case ForceMode.Impulse: velocity += force / mass; break;
 			case ForceMode.VelocityChange: velocity += force; break;
 			}
@@ -122,17 +117,12 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
 		public float distance;
-		public Vector3 point;
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public static class Physics
@@ -288,7 +278,7 @@ namespace UnityEngine
 				{
 					best = t;
 					found = true;
-					hitInfo = new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t) };
+					hitInfo = new RaycastHit { collider = c, distance = t };
 				}
 			}
 			return found;

@@ -122,7 +122,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Player.Print(message == null ? "Null" : message.ToString()); }
 		public static void DrawRay(Vector3 start, Vector3 dir) {}
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) {}
 	}
 
 	public static class GUI

@@ -29,6 +29,7 @@ public class GooglePlayButton : GUIButton {
 	
 	private void onConnectResult(object sender, object args){
 		waitingForResult = false;
+		toConnect = !(bool)args;
 		if ((bool)args){
 			guiTexture.texture = icons[ICON_IDX_DISCONNECT];
 		}else{ guiTexture.texture = icons[ICON_IDX_CONNECT]; }
@@ -36,6 +37,7 @@ public class GooglePlayButton : GUIButton {
 	
 	private void onDisconnected(object sender, object args) {
 		waitingForResult = false;
+		toConnect = true;
 		guiTexture.texture = icons[ICON_IDX_CONNECT];
 	}
 }

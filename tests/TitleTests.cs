@@ -173,19 +173,26 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void PlayServiceButtonsConnectAndOpenItsScreens()
+	public void PlayServiceButtonsSignOutAndInAndOpenItsScreens()
 	{
-		Run.Start(0);
+		Run.Start(0, Run.Returning);
 		Run.Do("wait 3", "tap LeaderboardButton", "tap AchievementButton");
 		Assert.True(Run.Printed("[Play service] leaderboard leaderboard_kitty_in_the_box: no score yet"));
 		Assert.True(Run.Printed("[Play service] achievements:"));
-		SA_Singleton<GooglePlayConnection>.instance.disconnect();
-		Run.Do("wait 0.1", "tap GooglePlayButton");
+		Assert.True(Run.Shows("image GooglePlayButton: play games disconnect"));
+		Run.Do("tap GooglePlayButton");
+		Assert.True(Run.Printed("[Play service] signed out"));
+		Assert.True(Run.Shows("image GooglePlayButton: play games connect"));
+		Assert.Equal(0, PlayerPrefs.GetInt("autoConnectPlayService"));
+		Run.Do("tap GooglePlayButton");
 		Assert.True(Run.Shows("image GooglePlayButton: play games waiting"));
 		Run.Do("wait 0.6");
 		Assert.Equal(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
-		Assert.True(Run.Shows("image GooglePlayButton: play games connect"));
+		Assert.True(Run.Shows("image GooglePlayButton: play games disconnect"));
 		Assert.Equal(1, PlayerPrefs.GetInt("autoConnectPlayService"));
+		// A later visit connects before the button listens: its first tap finds the service connected.
+		Run.Do("tap StartButton", "wait 5", "tap PauseButton", "tap TitleButton", "wait 0.5", "tap GooglePlayButton");
+		Assert.True(Run.Shows("image GooglePlayButton: play games disconnect"));
 		Run.NoErrors();
 	}
 

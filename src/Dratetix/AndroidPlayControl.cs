@@ -4,8 +4,8 @@
  * to loading achievements, and a successful connection does the same. A successful load raises
  * AchievementsLoaded, after which getAchievementPercent reads progress from the manager's cached
  * achievements. Score uploads, unlocks and increments are sent only while connected and are
- * dropped otherwise. A finished connection attempt, a failed load, or connect while already
- * connected all raise PlayServiceInitialized with false.
+ * dropped otherwise. A finished connection attempt raises PlayServiceInitialized with its
+ * success, connect while already connected with true, and a failed load with false.
  */
 using UnityEngine;
 
@@ -71,7 +71,7 @@ namespace Dratetix {
 			}
 			else
 			{
-				TitleControl.Events.trigger(EventName.PlayServiceInitialized, this, false);
+				TitleControl.Events.trigger(EventName.PlayServiceInitialized, this, true);
 			}
 		}
 		
@@ -244,9 +244,7 @@ namespace Dratetix {
 		private void onConnectionResult(CEvent e)
 		{
 			GooglePlayConnectionResult result = e.data as GooglePlayConnectionResult;
-			// Every connection result, successful or not, raises PlayServiceInitialized with
-			// false.
-			TitleControl.Events.trigger(EventName.PlayServiceInitialized, this, false);
+			TitleControl.Events.trigger(EventName.PlayServiceInitialized, this, result.isSuccess);
 		}
 
 		/**

@@ -137,7 +137,7 @@ public static class Host
 		KittySwitch kitties = (KittySwitch)UnityEngine.Object.FindObjectOfType(typeof(KittySwitch));
 		if (kitties != null)
 			foreach (GameObject model in kitties.kittyModels)
-				lines.Add("model " + model.name + ": " + model.renderer.sharedMaterial.mainTexture?.name + " at " + model.transform.position
+				lines.Add("model " + model.name + ": " + (model.renderer.sharedMaterial.mainTexture == null ? "blank" : model.renderer.sharedMaterial.mainTexture.name) + " at " + model.transform.position
 					+ ", facing " + model.transform.rotation.eulerAngles.y.ToString("F1", CultureInfo.InvariantCulture));
 		MainLogic main = (MainLogic)UnityEngine.Object.FindObjectOfType(typeof(MainLogic));
 		if (main != null && main.bgGroup != null)

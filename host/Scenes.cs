@@ -262,7 +262,6 @@ public static class Scenes
 		kitty.backCenterRegular = kitty.backCenterSliding = new Vector3(0f, 0.5f, -0.4f);
 		kitty.frontRadiusRegular = kitty.backRadiusRegular = 0.5f;
 		kitty.frontRadiusSliding = kitty.backRadiusSliding = 0.25f;
-		kitty.transitSpeed = 20f;
 		kitty.frontCollider.center = kitty.frontCenterRegular;
 		kitty.backCollider.center = kitty.backCenterRegular;
 		kitty.rainbowTrail = Obj("RainbowTrail", go.transform).AddComponent<TrailRenderer>();

@@ -57,7 +57,7 @@ public class BoxDesc
 				index = int.Parse(entry.content);
 				break;
 			case ENTRY_RATING:
-				rating = float.Parse(entry.content);
+				rating = float.Parse(entry.content, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			case ENTRY_SKIN_IDX:
 				skinIdx = int.Parse(entry.content);
@@ -69,7 +69,7 @@ public class BoxDesc
 				enabled = bool.Parse(entry.content);
 				break;
 			case ENTRY_UNLOCK_AT:
-				unlockAt = float.Parse(entry.content);
+				unlockAt = float.Parse(entry.content, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 			}
 		}

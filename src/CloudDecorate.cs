@@ -30,6 +30,7 @@ public class CloudDecorate : MonoBehaviour
 	{
 		index = 0;
 		oldIndex = 0;
+		inTransition = false;
 		
 		// Speed varies by up to 20% either way from the base, so a base x of 2 gives 1.6 to 2.4.
 		speed = baseSpeed * (1 + Random.Range(-0.2f, 0.2f));
@@ -95,6 +96,10 @@ public class CloudDecorate : MonoBehaviour
 	
 	private void onDecorateUpdate(object sender, object args)
 	{
+		if (inTransition)
+		{
+			decorates[oldIndex].color = clearColor;
+		}
 		oldIndex = index;
 		// The index wraps around, so with three materials the looks cycle 0, 1, 2, 0.
 		index = (index + 1) % decorates.Length;

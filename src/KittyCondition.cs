@@ -103,6 +103,7 @@ public class KittyCondition : MonoBehaviour
         if (desc.index == currentKitty)
         {
             lockedGroup.SetActive(false);
+            ksGroup.SetActive(false);
             unlockedGroup.SetActive(true);
         }
     }

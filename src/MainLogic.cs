@@ -474,7 +474,7 @@ public class MainLogic : MonoBehaviour
 	// Get box landing sound
 	public AudioSource getBoxLandSfx()
 	{
-		return config.boxLandSfx[boxLandIdxShuffle[boxLandSfxIdx]];
+		return config.boxLandSfx[boxLandIdxShuffle[boxLandSfxIdx++ % boxLandIdxShuffle.Length]];
 	}
 	
 	// Get which anchor should provide
@@ -653,7 +653,7 @@ public class MainLogic : MonoBehaviour
 			}
 		
 			instance = go.GetComponent<MainLogic>();
-			instance.initialize();
+			if (!instance.initialized) { instance.initialize(); }
 		}
 		
 		return instance;

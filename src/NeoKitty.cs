@@ -325,7 +325,7 @@ public class NeoKitty : MonoBehaviour
 
 				break;
 			case State.Transition:
-				transform.Translate (transitDirect * transitSpeed * Time.deltaTime, Space.World);
+				transform.Translate (transitDirect * Mathf.Min (transitSpeed * Time.deltaTime, Vector3.Distance (transform.position, endPoint)), Space.World);
 				
 				if (Vector3.Distance (transform.position, endPoint) < 0.5f) {
 					tempPos = endPoint;
@@ -548,7 +548,7 @@ public class NeoKitty : MonoBehaviour
 			
 			switch (directIdx) {
 			case 0:
-				if (rigidbody.angularVelocity [directIdx] > 0f) {
+				if (rigidbody.angularVelocity [getAngleIndex (directIdx)] > 0f) {
 					fwdAmount = rotAmount;
 				} else {
 					bakAmount = rotAmount;
@@ -556,7 +556,7 @@ public class NeoKitty : MonoBehaviour
 				
 				break;
 			case 1:
-				if (rigidbody.angularVelocity [directIdx] > 0f) {
+				if (rigidbody.angularVelocity [getAngleIndex (directIdx)] > 0f) {
 					fwdAmount = rotAmount;
 				} else {
 					bakAmount = rotAmount;
@@ -564,7 +564,7 @@ public class NeoKitty : MonoBehaviour
 				
 				break;
 			case 2:
-				if (rigidbody.angularVelocity [directIdx] < 0f) {
+				if (rigidbody.angularVelocity [getAngleIndex (directIdx)] < 0f) {
 					fwdAmount = rotAmount;
 				} else {
 					bakAmount = rotAmount;

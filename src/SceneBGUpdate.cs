@@ -15,6 +15,7 @@ public class SceneBGUpdate : MonoBehaviour {
 	public void reset(){
 		bgIndex = 0;
 		oldIndex = 0;
+		inTransition = false;
 		backgrounds[0].renderer.material.color = Color.white;
 		backgrounds[1].renderer.material.color = clearColor;
 		backgrounds[2].renderer.material.color = clearColor;
@@ -43,6 +44,7 @@ public class SceneBGUpdate : MonoBehaviour {
 	}
 	
 	private void onBGUpdate(object sender, object args){
+		if (inTransition){ backgrounds[oldIndex].renderer.material.color = clearColor; }
 		oldIndex = bgIndex;
 		bgIndex = (bgIndex + 1) % backgrounds.Length;
 		ticks = 0;

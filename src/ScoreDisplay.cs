@@ -107,6 +107,12 @@ public class ScoreDisplay : MonoBehaviour
     {
         if ((bool)sender)
         {
+            // A commit during the last one's animation goes on from where that one ends.
+            if (updatingScore)
+            {
+                currentScore = scoreAnim.setPercent(1f);
+                updatingScore = false;
+            }
             if (!updatingScore)
             {
                 scoreAnim.reset(currentScore, currentScore + scoreIncrement, animTime);

@@ -152,7 +152,7 @@ public class TitleControl : MonoBehaviour {
 			}
 			
 			instance = titleGO.GetComponent<TitleControl>();
-			instance.initialize();
+			if (!instance.initialized) { instance.initialize(); }
 		}
 		
 		return instance;

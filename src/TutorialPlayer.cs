@@ -196,7 +196,7 @@ public class TutorialPlayer : MonoBehaviour {
 		if ((state == TutorialState.SlidePractice || state == TutorialState.RunPractice) && tutoringSlide && !slideTutorShown){
 			goalImg.gameObject.SetActive(true);
 			goalImg.texture = goals[GOAL_ROUND];
-			slideTutorShown = false;
+			slideTutorShown = true;
 			MainLogic.getInstance().execute(Command.PauseForTutorial);
 			MainLogic.Events.trigger(EventName.GoalTutorBegin, this);
 			state = TutorialState.ShowGoal;

@@ -110,6 +110,24 @@ public class GameTests
 	}
 
 	[Fact]
+	public void ATumbleWhileSlidingCountsForwardStepsAlongTheCourse()
+	{
+		Play(Run.Returning, 8);
+		Run.Do("wait 12", "down 500 300", "wait 0.5", "up");
+		NeoKitty kitty = Game.Kitty;
+		Assert.Equal(NeoKitty.State.Sliding, kitty.state);
+		// The stand-in has no rotation dynamics: the test turns the kitty as a forward roll would.
+		Vector3 axis = Vector3.Cross(Vector3.up, Game.NextCourse.Direction);
+		kitty.rigidbody.angularVelocity = axis * 5f;
+		kitty.transform.rotation = Quaternion.Euler(axis * 40f) * kitty.transform.rotation;
+		Run.Do("wait 0.05");
+		System.Console.Error.WriteLine("DBG " + Game.NextCourse.DirectionIdx + " " + Game.roundStat.rotateFwdStepCount + " " + Game.roundStat.rotateBakStepCount + " " + kitty.state);
+		Assert.Equal(40, Game.roundStat.rotateFwdStepCount);
+		Assert.Equal(0, Game.roundStat.rotateBakStepCount);
+		Run.NoErrors();
+	}
+
+	[Fact]
 	public void OnlyTheBoxTheKittySlidesIntoGoesWithIt()
 	{
 		Play(Run.Returning, 7);
@@ -225,6 +243,7 @@ public class GameTests
 		Assert.True(Run.Printed("+ image TutorialImage: tutorial jump: swipe up"));
 		Assert.True(Run.Printed("+ image GoalImage: goal of the game: go as far as you can"));
 		Assert.False(TutorialFlags.getField(TutorialFlags.TUT_SHOW_JUMP));
+		Assert.False(Run.Find<TutorialPlayer>("TutorialPlayer").enabled);
 	}
 
 	[Fact]

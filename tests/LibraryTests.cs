@@ -21,6 +21,13 @@ public class LibraryTests
 		events.unregister(EventName.GainScore, handler);
 		events.trigger(EventName.GainScore, this, 15f);
 		Assert.Single(got);
+		// A handler that hands its place to another while called.
+		EventManager.EventHandler once = null;
+		once = (sender, args) => { got.Add(args); events.unregister(EventName.LoseCombo, once); events.register(EventName.LoseCombo, handler); };
+		events.register(EventName.LoseCombo, once);
+		events.trigger(EventName.LoseCombo, this, 1f);
+		events.trigger(EventName.LoseCombo, this, 2f);
+		Assert.Equal(new object[] { 10f, 1f, 2f }, got);
 	}
 
 	[Fact]
@@ -42,6 +49,12 @@ public class LibraryTests
 		events.unregister(first);
 		events.checkTimers(5f);
 		Assert.Equal(new object[] { second, first, second }, fired);
+		// A handler that rearms its own timer and starts another one.
+		int repeat = -1;
+		repeat = events.register(1f, (sender, args) => { fired.Add(sender); events.resetTimer(repeat); events.register(1f, (s, a) => fired.Add(s)); });
+		events.checkTimers(1f);
+		events.checkTimers(1f);
+		Assert.Equal(new object[] { second, first, second, repeat, repeat, repeat + 1 }, fired);
 	}
 
 	[Fact]
@@ -143,6 +156,24 @@ public class LibraryTests
 		Assert.Equal("enabled", first.children[1].name);
 		Assert.False(first.children[0].hasChildren);
 		Assert.Equal("Jump", root.children[1].children[0].content);
+		Assert.Equal("Choco", XmlParser.parse("<kitty><name>Choco</name></kitty>", "kitty").children[0].content);
+		Assert.Equal("8.5", XmlParser.parse("<end>8.5</end>", "end").content);
+	}
+
+	[Fact]
+	public void DescriptionsReadDecimalsAlikeWhereTheLocaleWritesACommaForThePoint()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			Assert.Equal(2.5f, new BoxDesc(XmlParser.parse("<box><rating>2.5</rating></box>", "box")).rating);
+			Assert.Equal(8.5f, new PlaybackControl.PlaybackRange(XmlParser.parse("<range>\n<end>8.5</end></range>", "range")).end);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

@@ -265,8 +265,9 @@ namespace Dratetix {
 					MainLogic.Events.trigger(EventName.AchievementsLoaded, this, this);
 			} else {
 				// On failure only TitleControl.Events is used, with no fallback to
-				// MainLogic.Events.
-				TitleControl.Events.trigger(EventName.PlayServiceInitialized, this, false);
+				// MainLogic.Events, and only while the title is loaded.
+				if (TitleControl.Events != null)
+					TitleControl.Events.trigger(EventName.PlayServiceInitialized, this, false);
 			}
 		}
 	}

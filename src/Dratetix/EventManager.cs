@@ -90,7 +90,7 @@ namespace Dratetix {
 			{
 				// Handlers run in the set's enumeration order, which is not guaranteed to match
 				// registration order.
-				foreach(EventHandler h in handlers[name])
+				foreach(EventHandler h in new List<EventHandler>(handlers[name]))
 				{
 					h(sender, args);
 				}
@@ -104,7 +104,7 @@ namespace Dratetix {
 		public void checkTimers(float deltaTime)
 		{
 			tempTimers = timerHandlers.Values;
-			foreach(TimerDesc t in tempTimers)
+			foreach(TimerDesc t in new List<TimerDesc>(tempTimers))
 			{
 				if (t.enabled && !t.triggered)
 				{
@@ -116,8 +116,8 @@ namespace Dratetix {
 					if (t.ticks >= t.duration)
 					{
 						// The handler receives the timer id as sender and null as args.
-						t.handler(t.id, null);
 						t.triggered = true;
+						t.handler(t.id, null);
 					}
 				}
 			}

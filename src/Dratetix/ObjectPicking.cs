@@ -132,11 +132,11 @@ namespace Dratetix
 					}
 				}
 				
-				float dice = UnityEngine.Random.Range(0f, 1f);
+				float dice = UnityEngine.Random.Range(0f, lower);
 				
 				foreach(PickEntry entry in pickTable)
 				{
-					if(dice >= entry.lower && dice < entry.higher)
+					if(dice >= entry.lower && (dice < entry.higher || entry.higher == lower))
 					{
 						return entry.obj; 
 					}

@@ -156,7 +156,7 @@ namespace Dratetix
 		{
 			this.time = Mathf.Clamp(time, 0f, duration);
 			
-			return current = animator.interpolate(fromValue, toValue, time / duration);
+			return current = animator.interpolate(fromValue, toValue, this.time / duration);
 		}
 		
 		public T setPercent(float percent)

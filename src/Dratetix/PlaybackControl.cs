@@ -27,10 +27,10 @@ namespace Dratetix
 						name = node.content;
 						break;
 					case "begin":
-						begin = float.Parse(node.content);
+						begin = float.Parse(node.content, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 					case "end":
-						end = float.Parse(node.content);
+						end = float.Parse(node.content, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 					case "looping":
 						this.looping = bool.Parse(node.content);

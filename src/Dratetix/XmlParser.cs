@@ -33,7 +33,7 @@ namespace Dratetix
 			
 			using (XmlReader reader = XmlReader.Create(new StringReader(xmlDoc), settings))
 			{
-				reader.ReadStartElement(rootName);
+				reader.ReadToFollowing(rootName);
 				
 				return parseSubtree(reader, rootName);
 			}

@@ -12,8 +12,8 @@ public class KittyDesc {
 	public const int CAT_TYPE_SUSHI = 6;
 	public const int CAT_TYPE_PAN = 7;
 	public const int CAT_TYPE_BATCAT = 8;
-	public const int CAT_TYPE_MILTON = 9;
-	public const int CAT_TYPE_GIN = 10;
+	public const int CAT_TYPE_GIN = 9;
+	public const int CAT_TYPE_MILTON = 10;
 
 	public int index;
 	public string name;

@@ -1621,49 +1621,49 @@ public class MainLogic : MonoBehaviour
 		achievements.update(PropertyName.TotalCatUnlocked, 1, true);
 		
 		// Specific cats
-		switch (desc.index)
+		switch ((KittyType)desc.index)
 		{
-		case 0:
+		case KittyType.Choco:
 			achievements.update(PropertyName.ChocoUnlocked, true);
 			achievements.writeLocal(PropertyName.ChocoUnlocked);
 			break;
-		case 1:
+		case KittyType.Vanilla:
 			achievements.update(PropertyName.VanillaUnlocked, true);
 			achievements.writeLocal(PropertyName.VanillaUnlocked);
 			break;
-		case 2:
+		case KittyType.MrWhite:
 			achievements.update(PropertyName.MrWhiteUnlocked, true);
 			achievements.writeLocal(PropertyName.MrWhiteUnlocked);
 			break;
-		case 3:
+		case KittyType.Hola:
 			achievements.update(PropertyName.HolaUnlocked, true);
 			achievements.writeLocal(PropertyName.HolaUnlocked);
 			break;
-		case 4:
+		case KittyType.Puddin:
 			achievements.update(PropertyName.PuddinUnlocked, true);
 			achievements.writeLocal(PropertyName.PuddinUnlocked);
 			break;
-		case 5:
+		case KittyType.Lucky:
 			achievements.update(PropertyName.LuckyUnlocked, true);
 			achievements.writeLocal(PropertyName.LuckyUnlocked);
 			break;
-		case 6:
+		case KittyType.Sushi:
 			achievements.update(PropertyName.SushiUnlocked, true);
 			achievements.writeLocal(PropertyName.SushiUnlocked);
 			break;
-		case 7:
+		case KittyType.Pan:
 			achievements.update(PropertyName.PanUnlocked, true);
 			achievements.writeLocal(PropertyName.PanUnlocked);
 			break;
-		case 8:
+		case KittyType.Batcat:
 			achievements.update(PropertyName.BatcatUnlocked, true);
 			achievements.writeLocal(PropertyName.BatcatUnlocked);
 			break;
-		case 9:
+		case KittyType.Ginger:
 			achievements.update(PropertyName.GingerUnlocked, true);
 			achievements.writeLocal(PropertyName.GingerUnlocked);
 			break;
-		case 10:
+		case KittyType.Milton:
 			achievements.update(PropertyName.MiltonUnlocked, true);
 			achievements.writeLocal(PropertyName.MiltonUnlocked);
 			break;
@@ -2024,17 +2024,17 @@ public class MainLogic : MonoBehaviour
 	void onKittyDoneCourse(object sender, object args)
 	{
 		// Update game session
-		Course nextCourse = courseQueue.Dequeue();
+		Course doneCourse = courseQueue.Dequeue();
 
 		// Level up stat
 		sessionStat.course++;
 		
 		// Calculate achievements
-		gameStat.totalCakePassed += nextCourse.Length;
+		gameStat.totalCakePassed += doneCourse.Length;
 		achievements.update(PropertyName.TotalCakePassed, gameStat.totalCakePassed);
 		
 		// Push back to cache
-		courseCache.pushBack(nextCourse);
+		courseCache.pushBack(doneCourse);
 		
 		// Update courses
 		if (courseQueue.Count < config.minCourseCount)

@@ -73,7 +73,7 @@ public class Fruit : DroppableObject, ICachable
 		floatTr.localPosition = Vector3.zero;
 		
 		transform.localRotation = Quaternion.identity;
-		downAnchor = downAnchors[0];
+		downAnchor = downAnchors[ANCHOR_IDX_LOW];
 		
 		state = State.Inactive;
 		

@@ -279,7 +279,7 @@ public class NeoKitty : MonoBehaviour
 	{
 		showTail = turnOn;
 
-		if (description.index != 8) {
+		if (description.index != KittyDesc.CAT_TYPE_BATCAT) {
 			rainbowTrail.enabled = turnOn;
 		}
 	}
@@ -354,7 +354,7 @@ public class NeoKitty : MonoBehaviour
 	{
 		if (MainLogic.getInstance ().GameRunning) {
 
-			if (showTail && description.index == 8) {
+			if (showTail && description.index == KittyDesc.CAT_TYPE_BATCAT) {
 				batTrail (Time.deltaTime);
 			}
 			
@@ -588,7 +588,7 @@ public class NeoKitty : MonoBehaviour
 		if (smokeTicks >= 0.03f) {
 			smokeTicks = 0f;
 
-			if (description.index != 8) {
+			if (description.index != KittyDesc.CAT_TYPE_BATCAT) {
 				smokeObj = Instantiate (smokePrefab, transform.position - Vector3.forward, Quaternion.identity) as GameObject;
 			} else {
 				smokeObj = Instantiate (firePrefab, transform.position + Vector3.up * 0.5f, transform.rotation) as GameObject;

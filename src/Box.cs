@@ -334,7 +334,7 @@ public class Box : DroppableObject, ICachable
 		winged = (Random.value <= MainLogic.getInstance().getWingedProb());
 		if (winged)
 		{
-			jumpInterval = (float)MainLogic.getInstance().getJumpInterval();
+			jumpInterval = MainLogic.getInstance().getJumpInterval();
 			
 			modelObj.renderer.material.mainTexture = MainLogic.getInstance().getBoxSkin(1);
 			wingsGroup.SetActive(true);

@@ -20,10 +20,9 @@ public class PauseButton : ObjectButton {
 			new Dratetix.EventManager.EventHandler(hideButton));
 	
 		// adjust UI to current aspect ratio
-		var worldPos = Camera.main.ScreenToWorldPoint(
+		transform.position = Camera.main.ScreenToWorldPoint(
 			new Vector3(Screen.width * scrnPosRatio.x, 
 						Screen.height * scrnPosRatio.y, 10));
-		transform.position = worldPos;
 	}
 		
 	protected override void _clickHandler() {

@@ -14,8 +14,6 @@ namespace Dratetix
 			public bool looping;
 			
 			public bool needTransit;
-
-			private static Dictionary<string, int> br;
 			
 			public PlaybackRange(XNode desc)
 			{
